@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game States/Mini-games/Gluing State")]
+public class GluingState : BaseMiniGameState
+{
+
+}

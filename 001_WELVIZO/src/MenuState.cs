@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game States/Menu State")]
+public class MenuState : BaseState
+{
+}

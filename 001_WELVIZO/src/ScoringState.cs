@@ -1,0 +1,6 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game States/Scoring State")]
+public class ScoringState : BaseState
+{
+}
