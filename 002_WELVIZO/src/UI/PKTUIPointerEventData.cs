@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using WELVIZO.Tools;
 namespace WELVIZO.UI
 {
     /// <summary>
