@@ -12,18 +12,19 @@ using UnityEngine.UI;
 using WELVIZO;
 using Object = UnityEngine.Object;
 
-static class Program
+public static class Program
 {
     const float Frame = 1f / 60f;
     const int VaseLayer = 8, FillingLayer = 9;
 
-    static MenuState menu;
-    static HammerState hammer;
-    static DroppingState dropping;
-    static SandingState sanding;
-    static PaintingState painting;
-    static GluingState gluing;
-    static ScoringState scoring;
+    // The state assets, as the project would keep them.
+    public static MenuState menu;
+    public static HammerState hammer;
+    public static DroppingState dropping;
+    public static SandingState sanding;
+    public static PaintingState painting;
+    public static GluingState gluing;
+    public static ScoringState scoring;
 
     static void Main()
     {
@@ -47,7 +48,8 @@ static class Program
         }
     }
 
-    static void Command(string[] words)
+    /// <summary>Runs one typed command, e.g. "mouse 960 540 0.5".</summary>
+    public static void Command(params string[] words)
     {
         switch (words[0])
         {
@@ -113,7 +115,7 @@ static class Program
     }
 
     /// <summary>The project's assets and scenes, then the boot scene.</summary>
-    static void SetUp()
+    public static void SetUp()
     {
         scoring = State<ScoringState>("Scoring", null);
         gluing = MiniGame<GluingState>("Gluing", scoring, 5, "Gluing", "Glue the pieces back together.");
