@@ -100,7 +100,9 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime => EngineHost.FixedStep;
-        public static float realtimeSinceStartup => time;
+        /// <summary>Real seconds since the start (the last Reset), whatever length the frames had.</summary>
+        public static float realtimeSinceStartup => (float)sinceStartup.Elapsed.TotalSeconds;
+        static readonly System.Diagnostics.Stopwatch sinceStartup = System.Diagnostics.Stopwatch.StartNew();
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float seconds)
@@ -110,7 +112,7 @@ namespace UnityEngine
             deltaTime = seconds;
         }
 
-        internal static void Reset() { time = deltaTime = 0; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = 0; frameCount = 0; sinceStartup.Restart(); }
     }
 
     public static class Screen
