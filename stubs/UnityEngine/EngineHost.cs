@@ -210,11 +210,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == (object)owner)) co.done = true;
-        }
-
         static bool ReadyAfterUpdate(Coroutine co)
         {
             if (co.lastFrame == Time.frameCount) return false;

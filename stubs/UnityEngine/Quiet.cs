@@ -34,7 +34,6 @@ namespace UnityEngine
         public IReadOnlyList<string> triggers => triggerLog;
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool value) && value;
         public void SetTrigger(string name) => triggerLog.Add(name);
         public void Play(string stateName) => playingState = stateName;
     }

@@ -23,6 +23,11 @@ namespace WELVIZO.Tests
         {
             Program.SetUp();
             Do("wait 3.1");
+            MoveOnTo(scene);
+        }
+
+        static void MoveOnTo(string scene)
+        {
             while (Scene != scene)
             {
                 StateManager.instance.TransitionToNextState();
@@ -50,11 +55,7 @@ namespace WELVIZO.Tests
                 Do("wait 0.1");
                 Assert.Equal("Hammer", Scene);
 
-                while (Scene != "Gluing")
-                {
-                    StateManager.instance.TransitionToNextState();
-                    Do("wait 0.1");
-                }
+                MoveOnTo("Gluing");
                 Do("tap StartButton");
                 Do("wait 5.1");
                 Assert.NotEqual("", Text("GameEndText"));

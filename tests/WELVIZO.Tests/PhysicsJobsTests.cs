@@ -158,7 +158,8 @@ namespace WELVIZO.Tests
 
             Assert.Same(car, part.transform.parent);
             Assert.Single(manager.GetObjectDatabase());
-            Transform copy = Assert.Single(display.transform.Cast<Transform>());
+            Assert.Equal(1, display.transform.childCount);
+            Transform copy = display.transform.GetChild(0);
             Assert.True(Vector3.Distance(new Vector3(0.3f, 1.2f, 0), copy.localPosition) < 1e-4f, $"{copy.localPosition}");
             Assert.IsType<Transform>(Assert.Single(copy.GetComponents<Component>()));
 
