@@ -168,12 +168,11 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
     {
-        static Scene active = new Scene { name = "", buildIndex = -1 };
+        static Scene active = new Scene { name = "" };
         static readonly List<(string name, AsyncOperation operation)> pending = new List<(string, AsyncOperation)>();
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
@@ -182,7 +181,7 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>0 is the active scene; the ones after it are still loading.</summary>
         public static Scene GetSceneAt(int index) =>
-            index == 0 ? active : new Scene { name = pending[index - 1].name, buildIndex = BuildIndex(pending[index - 1].name) };
+            index == 0 ? active : new Scene { name = pending[index - 1].name };
 
         /// <summary>Loads at the end of this frame, as Unity loads in the next one.</summary>
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName);
@@ -195,8 +194,6 @@ namespace UnityEngine.SceneManagement
             return operation;
         }
 
-        static int BuildIndex(string name) => EngineHost.sceneBuilders.Keys.ToList().IndexOf(name);
-
         internal static void ActivatePending()
         {
             while (pending.Count > 0 && pending[0].operation.allowSceneActivation)
@@ -205,7 +202,7 @@ namespace UnityEngine.SceneManagement
                 pending.RemoveAt(0);
                 foreach (GameObject root in EngineHost.SceneObjects().Where(g => g.transform.parent == null && !g.persistent))
                     EngineHost.DestroyNow(root);
-                active = new Scene { name = name, buildIndex = BuildIndex(name) };
+                active = new Scene { name = name };
                 EngineHost.Build(EngineHost.sceneBuilders[name]);
                 operation.isDone = true;
                 sceneLoaded?.Invoke(active, LoadSceneMode.Single);
@@ -221,7 +218,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            active = new Scene { name = "", buildIndex = -1 };
+            active = new Scene { name = "" };
             pending.Clear();
             sceneLoaded = null;
         }

@@ -26,6 +26,13 @@ namespace WELVIZO.Tests
             MoveOnTo(scene);
         }
 
+        static void ThenScene(string command, string scene)
+        {
+            Do(command);
+            Do("wait 0.1");
+            Assert.Equal(scene, Scene);
+        }
+
         static void MoveOnTo(string scene)
         {
             while (Scene != scene)
@@ -48,23 +55,15 @@ namespace WELVIZO.Tests
                 Assert.Equal("", Scene);
                 Do("wait 0.3");
                 Assert.Equal("Menu", Scene);
-                Do("click");
-                Do("wait 0.1");
-                Assert.Equal("Hammer", Scene);
-                Do("click");
-                Do("wait 0.1");
-                Assert.Equal("Hammer", Scene);
+                ThenScene("click", "Hammer");
+                ThenScene("click", "Hammer");
 
                 MoveOnTo("Gluing");
                 Do("tap StartButton");
                 Do("wait 5.1");
                 Assert.NotEqual("", Text("GameEndText"));
-                Do("tap StartButton");
-                Do("wait 0.1");
-                Assert.Equal("Scoring", Scene);
-                Do("click");
-                Do("wait 0.1");
-                Assert.Equal("Menu", Scene);
+                ThenScene("tap StartButton", "Scoring");
+                ThenScene("click", "Menu");
             }
             finally
             {
@@ -91,9 +90,7 @@ namespace WELVIZO.Tests
             Assert.Equal(MiniGameManagerBase.MiniGameState.PostGame, manager.GameState);
             Assert.Contains(Text("GameEndText"), new[] { "Well done!", "Not bad at all.", "The ramen will remember this." });
             Assert.Equal(new[] { "TransitionOut", "TransitionIn" }, Find("MiniGameUI").GetComponent<Animator>().triggers);
-            Do("tap StartButton");
-            Do("wait 0.1");
-            Assert.Equal("Dropping", Scene);
+            ThenScene("tap StartButton", "Dropping");
         }
 
         [Fact]
