@@ -220,12 +220,8 @@ namespace WELVIZO.Tests
             for (int i = 0; i < 30; i++) EngineHost.Step(1f / 60f);
             Assert.Equal(3f, mover.transform.position.x, 1);
             for (int i = 0; i < 30; i++) EngineHost.Step(1f / 60f);
-            Vector3 end = mover.transform.position;
-            EngineHost.Run(0.5f);
-
-            // It never sets the end itself: at most the last frame's step (6 / 60) may be missing.
-            Assert.True(Vector3.Distance(new Vector3(6, 1, 0), end) <= 0.1f + 1e-4f, $"{end}");
-            Assert.Equal(end, mover.transform.position);
+            EngineHost.Run(0.1f);
+            Assert.Equal(new Vector3(6, 1, 0), mover.transform.position);
         }
 
         [Fact]
@@ -249,15 +245,23 @@ namespace WELVIZO.Tests
         [Fact]
         public void WrappingMoveJumpsToTheRepositionPointOncePastTheKillPosition()
         {
-            Transform cloud = null;
-            EngineHost.Build(() => cloud = Make<WrappingConstantDirectionalMove>("cloud", new Vector3(1, 2, 0), null, ("speed", 4f),
-                ("killWorldPosition", new FloatReference(5)), ("repositionWorldPoint", new FloatReference(-5)), ("killAxis", Axis.Z)).transform);
+            Transform cloud = null, localCloud = null;
+            var wrap = new (string, object)[] { ("speed", 4f), ("killWorldPosition", new FloatReference(5)),
+                ("repositionWorldPoint", new FloatReference(-5)), ("killAxis", Axis.Z) };
+            EngineHost.Build(() =>
+            {
+                cloud = Make<WrappingConstantDirectionalMove>("cloud", new Vector3(1, 2, 0), null, wrap).transform;
+                Transform sky = Make<Transform>("sky", new Vector3(60, 10, 0));
+                localCloud = Make<WrappingConstantDirectionalMove>("local cloud", new Vector3(61, 12, 0), sky,
+                    wrap.Append(("tranformSpace", TranformSpace.Local)).ToArray()).transform;
+            });
 
             var zs = new List<float>();
             for (int i = 0; i < 40; i++)
             {
                 EngineHost.Step(0.05f);
                 zs.Add(cloud.position.z);
+                Assert.Equal(new Vector3(1, 2, cloud.position.z), localCloud.localPosition);
             }
 
             Assert.Equal(4f, zs[19], 3);

@@ -27,6 +27,13 @@ namespace WELVIZO.Tests
 
             Vector3 turned = Vector3Extensions.RotateByQuaternion(new Vector3(1, 0, 0), new Quaternion(0, 1, 0, 0));
             Assert.Equal(new Vector3(-1, 0, 0), turned);
+
+            int heard = 0;
+            UnityEngine.Events.UnityAction listeners = () => heard++;
+            listeners += () => heard++;
+            UnityActionExtensions.ClearAllListeners(ref listeners);
+            listeners?.Invoke();
+            Assert.Equal(0, heard);
         }
 
         class Marked

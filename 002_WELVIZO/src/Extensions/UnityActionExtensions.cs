@@ -9,7 +9,7 @@ namespace WELVIZO.Extensions
         /// GetInvocationList returns a copy, so removing entries inside the loop does not disturb
         /// the iteration. action must not be null.
         /// </summary>
-        public static void ClearAllListeners(this UnityAction action)
+        public static void ClearAllListeners(ref UnityAction action)
         {
             
             var invocations = action.GetInvocationList();
@@ -19,7 +19,7 @@ namespace WELVIZO.Extensions
             }
         }
 
-        public static void ClearAllListeners <T >(this UnityAction <T> action)
+        public static void ClearAllListeners <T >(ref UnityAction <T> action)
         {
             var invocations = action.GetInvocationList();
             foreach(var toBeRemoved in invocations)

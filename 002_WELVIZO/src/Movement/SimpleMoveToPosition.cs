@@ -33,7 +33,7 @@ namespace WELVIZO.Movement
         {
 
             float timePassed = 0;
-            // A timeToComplete of zero or less skips the loop and only sets hasCompleted.
+            // A timeToComplete of zero or less skips the loop; the exact end is set after it.
             while (timePassed < timeToComplete)
             {
                 percentComplete = timePassed / timeToComplete;
@@ -44,6 +44,7 @@ namespace WELVIZO.Movement
                 // Each step waits until the end of the frame, then adds that frame's deltaTime.
                 yield return new WaitForEndOfFrame();
             }
+            transform.position = end;
             hasCompleted = true;
         }
     }

@@ -54,7 +54,7 @@ namespace WELVIZO.Movement
 
         protected void RepositionObject()
         {
-            Vector3 repositionVector = transform.position;
+            Vector3 repositionVector = tranformSpace == TranformSpace.Local ? transform.localPosition : transform.position;
             switch (killAxis)
             {
                 case Axis.X:
