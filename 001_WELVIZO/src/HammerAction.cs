@@ -33,8 +33,8 @@ public class HammerAction : BaseAction
             return;
         }
 
-        // Each charge interval is one step of power; with 3 intervals a bit needs power above 1/3
-        // for the first split, 2/3 for the second.
+        // Each charge interval is one step of power; with 3 intervals a bit needs power of 1/3
+        // for the first split, 2/3 for the second and a full charge for the third.
         minPowerToBreak = powerScript.chargeIntervals > 0 ? 1f / powerScript.chargeIntervals : 0f;
 
         hammerAnimator = GetComponent<Animator>();
@@ -107,9 +107,9 @@ public class HammerAction : BaseAction
             {
                 RamenBit bit = hit.collider.gameObject.GetComponent<RamenBit>();
 
-                // A bit is only broken on split i when power exceeds (i+1) steps; power exactly on
-                // a step boundary does not count.
-                if (bit && power > (1 + i) * minPowerToBreak)
+                // A bit is only broken on split i when power reaches (i+1) steps, so a full charge
+                // breaks on every split.
+                if (bit && power >= (1 + i) * minPowerToBreak)
                 {
                     bit.Break(hit.point, force);
                     // Waiting a physics step after each break lets the broken pieces appear before

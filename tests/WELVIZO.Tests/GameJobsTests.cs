@@ -132,6 +132,23 @@ namespace WELVIZO.Tests
         }
 
         [Fact]
+        public void AFullChargeBreaksOnEverySplit()
+        {
+            GoTo("Hammer");
+            Do("tap StartButton");
+            Transform ab = RamenManager.instance.RamenBits[0].GetComponentsInChildren<RamenBit>(true).First(b => b.name == "RamenAB").transform;
+            RamenBit aba = UnityEngine.Object.Instantiate(Resources.Load<RamenBit>("Ramen/RamenAA"), ab);
+            aba.name = "RamenABA";
+            aba.gameObject.SetActive(false);
+            Do("mouse 960 540");
+            Do("mousedown");
+            Do("wait 2.6");
+            Do("mouseup");
+            Do("wait 1");
+            Assert.Equal(new[] { "RamenAA", "RamenABA", "RamenBA", "RamenBB" }, RamenManager.instance.RamenBits.Select(b => b.name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void DroppingLetsBitsFallOneByOneAndRecordsEachOnce()
         {
             GoTo("Hammer");
