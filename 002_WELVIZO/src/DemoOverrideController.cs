@@ -101,13 +101,13 @@ namespace WELVIZO
                         // Fires once per press, not every frame the key is held.
                         if(Input.GetKeyDown(overriders[i].action.firstKey))
                         {
-                            overriders[i].method.Invoke(overriders[i].monoBehaviour.GetComponent(overriders[i].monoBehaviour.GetType()), overriders[i].action.variables);
+                            overriders[i].method.Invoke(overriders[i].monoBehaviour, overriders[i].action.variables);
                             ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name.ToString() +" on object "+ overriders[i].monoBehaviour.gameObject.name);
                         }
                     }
                     else if((Input.GetKeyDown(overriders[i].action.firstKey) && Input.GetKey(overriders[i].action.secondKey)) || (Input.GetKey(overriders[i].action.firstKey) && Input.GetKeyDown(overriders[i].action.secondKey)))
                     {
-                        overriders[i].method.Invoke(overriders[i].monoBehaviour.gameObject.GetComponent(overriders[i].monoBehaviour.GetType()), overriders[i].action.variables);
+                        overriders[i].method.Invoke(overriders[i].monoBehaviour, overriders[i].action.variables);
                         ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name.ToString() + " on object " + overriders[i].monoBehaviour.gameObject.name);
                     }
                 }

@@ -31,7 +31,7 @@ namespace WELVIZO
             {
                 // The float overload includes both ends, so the value can be exactly 0 or 1.
                 float randAnimTime = Random.Range(0f, 1f);
-                anim.playbackTime = randAnimTime;
+                anim.Play(0, -1, randAnimTime);
             }
         }
     }

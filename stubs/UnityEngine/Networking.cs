@@ -19,6 +19,9 @@ namespace UnityEngine
 
         public override bool keepWaiting => !request.IsCompleted;
 
+        /// <summary>Nothing native to release here: the request cleans up after itself.</summary>
+        public void Dispose() { }
+
         /// <summary>The response body ("" until done or when nothing came back).</summary>
         public string text => request.IsCompleted ? request.Result.text : "";
 
@@ -80,6 +83,9 @@ namespace UnityEngine.Networking
         public string method { get; set; }
 
         public void SetRequestHeader(string name, string value) => headers[name] = value;
+
+        /// <summary>Nothing native to release here: the request cleans up after itself.</summary>
+        public void Dispose() { }
 
         /// <summary>The HTTP status code; 0 until a response came (or when none could).</summary>
         public long responseCode => request != null && request.IsCompleted ? request.Result.code : 0;

@@ -26,16 +26,19 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get => m_Controller; set => m_Controller = value; }
         public float speed { get => m_Speed; set => m_Speed = value; }
-        public float playbackTime { get; set; }
 
         /// <summary>Host side: the state last passed to Play (null before any).</summary>
         public string playingState { get; private set; }
+        /// <summary>Host side: the time, 0 to 1, that Play last set on the current state.</summary>
+        public float normalizedTime { get; private set; }
         /// <summary>Host side: every trigger set, in order.</summary>
         public IReadOnlyList<string> triggers => triggerLog;
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public void SetTrigger(string name) => triggerLog.Add(name);
         public void Play(string stateName) => playingState = stateName;
+        /// <summary>A hash of 0 keeps the current state and only moves its time.</summary>
+        public void Play(int stateNameHash, int layer, float normalizedTime) => this.normalizedTime = normalizedTime;
     }
 
     public class AudioClip : Object

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -105,6 +106,8 @@ public class ServicesJobsTests : EngineTest
         Object.Destroy(Object.FindObjectOfType<WELVIZOAdsWrapper>().gameObject);
         EngineHost.Step(F);
         Assert.Null(Object.FindObjectOfType<WELVIZOAdsWrapper>());
+        typeof(WELVIZOAdsWrapper).GetField("hasBeenInitilized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        WELVIZOAdsWrapper.settings = null; // as in a run whose first call is ShowAds
         Assert.True(WELVIZOAdsWrapper.ShowAds(AdType.Banner)); // creates one
         Assert.NotNull(Object.FindObjectOfType<WELVIZOAdsWrapper>());
         Assert.False(WELVIZOAdsWrapper.ShowAds(AdType.Video));
@@ -119,6 +122,8 @@ public class ServicesJobsTests : EngineTest
         string[] before = Files();
         string[] NewFiles() => Files().Except(before).ToArray();
         hasBeenInitilized = false;
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a decimal comma
         try
         {
             AnalyticsWrapper.Initilize();
@@ -132,7 +137,7 @@ public class ServicesJobsTests : EngineTest
             Assert.True(SendProgressionUpdate(ProgressionType.Start, "World1"));
             EngineHost.Run(5, 0.5f); // frames pass; the session, and its file, stay the same
             Assert.True(SendProgressionUpdate(ProgressionType.Complete, "World1", 250));
-            Assert.True(SendResourceUpdate("gold", 5f, "weapon", "sword"));
+            Assert.True(SendResourceUpdate("gold", 2.5f, "weapon", "sword"));
             Assert.True(SendIAPIOS("USD", 99, "gem", "gems_10"));
             Assert.True(SendError("Save failed"));
             Assert.True(SendUpdate(AnalysisType.custom, new[] { 1, 2 }, "Hits"));
@@ -145,16 +150,17 @@ public class ServicesJobsTests : EngineTest
             {
                 "progression, Progression, Start, World1",
                 "progression, Progression, Complete, World1, 250",
-                "resource, ResourceUpdate, gold, 5, weapon, sword",
-                "IAP, IAP, USD, 99, gems_10, BaseStore, , ",
+                "resource, ResourceUpdate, gold, 2.5, weapon, sword",
+                "IAP, IAP, USD, 99, gem, gems_10, BaseStore, , ",
                 "error, Save failed",
                 "custom, Hits, 1, 2",
                 "performance, Loaded, no value data",
-                "IAP, Design Update, Boss, Defeated",
+                "custom, Design Update, Boss, Defeated",
             }, File.ReadAllLines(file).Select(l => Regex.Replace(l, @"^\[\d+\.\d+\.\d+ :: \d+\.\d+\.\d+:\d+\] ", "")));
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             hasBeenInitilized = false;
             foreach (string f in NewFiles()) File.Delete(f);
             File.Delete(saved);
@@ -318,8 +324,8 @@ public class ServicesJobsTests : EngineTest
         float[] speeds = animators.Select(a => a.speed).ToArray();
         Assert.All(speeds, s => Assert.InRange(s, 1f, 1.5f));
         Assert.True(speeds.Distinct().Count() > 1);
-        Assert.All(animators, a => Assert.InRange(a.playbackTime, 0f, 1f));
-        Assert.True(animators.Select(a => a.playbackTime).Distinct().Count() > 1);
+        Assert.All(animators, a => Assert.InRange(a.normalizedTime, 0f, 1f));
+        Assert.True(animators.Select(a => a.normalizedTime).Distinct().Count() > 1);
         EngineHost.Run(0.5f);
         Assert.Equal(speeds, animators.Select(a => a.speed));
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -38,6 +39,9 @@ namespace WELVIZO.Tests
         static void Click(Component button) =>
             ExecuteEvents.Execute(button.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
+        static System.Delegate Listeners(FloatVariable variable) =>
+            (System.Delegate)typeof(FloatVariable).GetField("onUpdate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(variable);
+
         static FloatVariable Variable(string name, float value, float max = 1)
         {
             var variable = ScriptableObject.CreateInstance<FloatVariable>();
@@ -52,8 +56,8 @@ namespace WELVIZO.Tests
         public void PopupsChainListAndRefuseASecondOne()
         {
             GameObject textPopup = null, selectPopup = null, block = null, manager = null;
-            TMP_Text message = null, cancelLabel = null, confirmLabel = null;
-            Button cancel = null, confirm = null;
+            TMP_Text message = null, cancelLabel = null, confirmLabel = null, backLabel = null;
+            Button cancel = null, confirm = null, back = null;
             Transform content = null;
             PopupExampleScript example = null;
             EngineHost.Build(() =>
@@ -75,6 +79,9 @@ namespace WELVIZO.Tests
                 EngineHost.SetField(select, "messageText", Label("Message", selectPopup.transform));
                 EngineHost.SetField(select, "optionContent", content);
                 EngineHost.SetField(select, "optionButtonPrefab", EngineHost.Prefab(() => ButtonWithLabel("Option", null, out _).gameObject));
+                back = ButtonWithLabel("Back", selectPopup.transform, out backLabel);
+                EngineHost.SetField(select, "cancelButton", back);
+                EngineHost.SetField(select, "cancelButtonText", backLabel);
 
                 manager = new GameObject("Popups");
                 var popups = manager.AddComponent<PopupManager>();
@@ -105,7 +112,19 @@ namespace WELVIZO.Tests
             Click(confirm);
             Assert.False(textPopup.activeSelf || block.activeSelf);
 
+            PopupManager.instance.ShowScrollViewSelectPopUp(new PopupScrollViewSelect.ScrollViewOption[0], "Pick", "Back", true);
+            Assert.True(back.gameObject.activeSelf);
+            Assert.Equal("Back", backLabel.text);
+            Click(back);
+            Assert.False(selectPopup.activeSelf || block.activeSelf);
+
             example.DisplaySelectPopup();
+            Assert.False(back.gameObject.activeSelf);
+            PopupManager.instance.CloseAllPopups();
+            Assert.False(selectPopup.activeSelf || block.activeSelf);
+
+            example.DisplaySelectPopup();
+            EngineHost.Step(0.1f); // the buttons of the last showing go
             Button[] options = content.GetComponentsInChildren<Button>();
             Assert.Equal(new[] { "Ramen", "Udon" }, options.Select(o => o.GetComponentInChildren<TMP_Text>().text));
 
@@ -164,6 +183,12 @@ namespace WELVIZO.Tests
             share.SetValue(3);
             EngineHost.Run(1);
             Assert.Equal("200", Shown(ranged));
+
+            Object.Destroy(fromVar.gameObject);
+            Object.Destroy(ranged.gameObject);
+            EngineHost.Step(0.1f);
+            Assert.Null(Listeners(score));
+            Assert.Null(Listeners(share));
         }
 
         [Fact]
@@ -195,6 +220,11 @@ namespace WELVIZO.Tests
             Assert.Equal(0.75f, bar.value, 3);
             Assert.Equal(0.75f, fill.fillAmount, 3);
             Assert.Equal(Color.Lerp(Color.red, Color.blue, 0.75f), fill.color);
+
+            Object.Destroy(bar.gameObject);
+            Object.Destroy(fill.gameObject);
+            EngineHost.Step(0.1f);
+            Assert.Null(Listeners(health));
         }
 
         public class CountingModule : BaseInputModule

@@ -9,13 +9,14 @@ namespace WELVIZO.Ads
         public static WELVIZOAdsSettings settings;
 
         /// <summary>
-        /// Time.time before which no ad may show. It is -1 until Start runs.
+        /// Time.time before which no ad may show. It is -1 until Start or the first ad sets it.
         /// </summary>
         [SerializeField][ReadOnly] float nextAdCanBePlayedAt = -1f;
         void Start()
         {
-            // 0 lets an ad show at once, because Time.time is never below 0.
-            nextAdCanBePlayedAt = 0f;
+            // 0 lets an ad show at once, because Time.time is never below 0. The cooldown of an ad
+            // shown before Start is kept.
+            nextAdCanBePlayedAt = Mathf.Max(nextAdCanBePlayedAt, 0f);
             Initilize();
         }
         private static bool hasBeenInitilized = false;
@@ -49,6 +50,8 @@ namespace WELVIZO.Ads
         {
             if (Singleton<WELVIZOAdsWrapper>.Exist == false)
                 Singleton<WELVIZOAdsWrapper>.Create(false);
+            // A wrapper created here has not run Start, so the settings may not be loaded yet.
+            Initilize();
 
             // A freshly created instance still holds -1 here, because its Start has not run yet.
             if(Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)

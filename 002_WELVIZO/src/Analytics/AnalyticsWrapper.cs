@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 using WELVIZO.Analytics.Internal;
@@ -128,8 +129,8 @@ namespace WELVIZO.Analytics
 
         #region Resource
         /// <summary>
-        /// changeAmount uses float.ToString with the current culture, so 2.5 may be written as
-        /// "2,5". That comma then looks like the ", " field separator.
+        /// changeAmount is written in the invariant culture, so 2.5 is "2.5" on every machine and
+        /// no comma is mistaken for the ", " field separator.
         /// </summary>
         public static bool SendResourceUpdate(string inGameCurrencyType, float changeAmount, string itemType, string itemId)
         {
@@ -139,7 +140,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.resource, AnalyticsWrapper.DataType.stringData, true, new string[] { inGameCurrencyType, changeAmount.ToString(), itemType, itemId }, "ResourceUpdate");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.resource, AnalyticsWrapper.DataType.stringData, true, new string[] { inGameCurrencyType, changeAmount.ToString(CultureInfo.InvariantCulture), itemType, itemId }, "ResourceUpdate");
             }
             return false;
         }
@@ -168,7 +169,7 @@ namespace WELVIZO.Analytics
 
 
         /// <summary>
-        /// Fields are written as currency, cost, itemId, locationOfPurchase, receipt, signature.
+        /// Fields are written as currency, cost, itemType, itemId, locationOfPurchase, receipt, signature.
         /// </summary>
         public static bool SendIAPUpdate(string currency, int cost, string itemType, string itemId, string locationOfPurchase = "BaseStore", string receipt = "", string signature = "")
         {
@@ -178,7 +179,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { currency, cost.ToString(), itemId, locationOfPurchase, receipt, signature }, "IAP");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { currency, cost.ToString(), itemType, itemId, locationOfPurchase, receipt, signature }, "IAP");
             }
             return false;
         }
@@ -287,7 +288,8 @@ namespace WELVIZO.Analytics
 
         #region design
         /// <summary>
-        /// Design events write their fields in argument order under the title "Design Update".
+        /// Design events are custom events that write their fields in argument order under the
+        /// title "Design Update".
         /// </summary>
         public static bool SendDesignEventUpdate(string eventLevel1, string eventLevel2)
         {
@@ -297,12 +299,12 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2 }, "Design Update");
             }
             return false;
         }
         /// <summary>
-        /// eventValue uses float.ToString with the current culture, like the other float fields.
+        /// eventValue is written in the invariant culture, like the other float fields.
         /// </summary>
         public static bool SendDesignEventUpdate(string eventLevel1, string eventLevel2, float eventValue)
         {
@@ -312,7 +314,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventValue.ToString() }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -325,7 +327,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3 }, "Design Update");
             }
             return false;
         }
@@ -338,7 +340,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventValue.ToString() }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -351,7 +353,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4 }, "Design Update");
             }
             return false;
         }
@@ -364,7 +366,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventValue.ToString() }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -377,7 +379,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5 }, "Design Update");
             }
             return false;
         }
@@ -390,7 +392,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5, eventValue.ToString() }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -403,7 +405,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName }, "Design Update");
             }
             return false;
         }
@@ -416,7 +418,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName, eventValue.ToString() }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }

@@ -151,7 +151,8 @@ namespace WELVIZO.Customization
                 Destroy(component);
             }
             
-            Destroy(this);
+            if (removeScript)
+                Destroy(this);
         }
 
         protected virtual void OnTriggerEnter(Collider other)

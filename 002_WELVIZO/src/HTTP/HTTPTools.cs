@@ -20,6 +20,7 @@ namespace WELVIZO.HTTP
             WWW www = new WWW(url, bytes, headers); // Make a  request through www object with differnet headers
             yield return www; // Wait for a response
             response(www.text, www.error); // Give response as a Action<> method
+            www.Dispose();
         }
 
         /// <summary>
@@ -38,6 +39,7 @@ namespace WELVIZO.HTTP
 
             yield return uwr.SendWebRequest();
             response(uwr.responseCode, uwr.error);
+            uwr.Dispose();
         }
     }
 }

@@ -14,6 +14,11 @@ namespace WELVIZO.UI
             floatValue.onUpdate += UpdateNumber;
         }
 
+        private void OnDestroy()
+        {
+            floatValue.onUpdate -= UpdateNumber;
+        }
+
         private void UpdateNumber()
         {
             SetNumber(floatValue.Value);

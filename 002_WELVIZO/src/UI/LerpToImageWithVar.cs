@@ -27,6 +27,11 @@ namespace WELVIZO.UI
 			OnVarChanged();
 		}
 
+		private void OnDestroy()
+		{
+			floatVar.onUpdate -= OnVarChanged;
+		}
+
 		private void OnVarChanged()
 		{
 			// Only logs the error; the division below still runs.

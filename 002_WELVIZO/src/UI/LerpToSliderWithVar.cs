@@ -15,6 +15,11 @@ namespace WELVIZO.UI
 			OnVarChanged();
 		}
 
+		private void OnDestroy()
+		{
+			floatVar.onUpdate -= OnVarChanged;
+		}
+
 		private void OnVarChanged()
 		{
 			if( !floatVar.hasMaxValue )

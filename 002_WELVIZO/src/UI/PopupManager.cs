@@ -47,7 +47,7 @@ namespace WELVIZO.UI
         {
             if (ActivatePopup(popUpScrollSelect))
             {
-                popUpScrollSelect.ShowPopup(scrollViewObjects, popUpText);
+                popUpScrollSelect.ShowPopup(scrollViewObjects, popUpText, cancelButtonText, allowCancelButton);
 
                 return popUpScrollSelect;
             }
@@ -85,6 +85,8 @@ namespace WELVIZO.UI
         {
             if (popUpText)
                 popUpText.ClosePopup();
+            if (popUpScrollSelect)
+                popUpScrollSelect.ClosePopup();
         }
     }
 }

@@ -8,7 +8,7 @@ namespace WELVIZO.UI
 {
     /// <summary>
     /// Popup listing one button per option. Clicking one records it in lastSelectedOption, closes
-    /// the popup and then raises OnButtonSelected.
+    /// the popup and then raises OnButtonSelected. A cancel button, when allowed, only closes it.
     /// </summary>
     public class PopupScrollViewSelect : PopupBase
     {
@@ -39,15 +39,27 @@ namespace WELVIZO.UI
         [SerializeField]
         private Transform optionContent;
 
+        [SerializeField]
+        private Button cancelButton;
+        [SerializeField]
+        private TMP_Text cancelButtonText;
+
         private List<GameObject> optionButtons = new List<GameObject>();
 
         public ScrollViewOption lastSelectedOption;
 
         public event UnityAction OnButtonSelected;
 
-        public void ShowPopup(ScrollViewOption[] options, string text)
+        private void Awake()
+        {
+            cancelButton.onClick.AddListener(ClosePopup);
+        }
+
+        public void ShowPopup(ScrollViewOption[] options, string text, string cancelText, bool allowCancel)
         {
             messageText.text = text;
+            cancelButtonText.text = cancelText;
+            cancelButton.gameObject.SetActive(allowCancel);
 
             // Buttons from an earlier showing are replaced.
             foreach (GameObject oldButton in optionButtons)

@@ -22,6 +22,11 @@ namespace WELVIZO.UI
 			OnVarChanged();
 		}
 
+		private void OnDestroy()
+		{
+			floatVar.onUpdate -= OnVarChanged;
+		}
+
 		private void OnVarChanged()
 		{
 			float lerpNumber = floatVar.Value;

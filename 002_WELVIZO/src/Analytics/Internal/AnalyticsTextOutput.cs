@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace WELVIZO.Analytics.Internal
@@ -10,7 +11,10 @@ namespace WELVIZO.Analytics.Internal
     /// </summary>
     public static class AnalyticsTextOutput
     {
-
+        /// <summary>
+        /// The application start time, worked out when the first line is logged.
+        /// </summary>
+        private static DateTime? logStartTime;
 
         /// <summary>
         /// Line format is "&lt;eventType&gt;[, &lt;title&gt;], &lt;values...&gt;". For example,
@@ -36,7 +40,7 @@ namespace WELVIZO.Analytics.Internal
                     float[] floatArray = AnalyticsUtils.ExtractFloats(value, isArray);
                     for (int i = 0; i < floatArray.Length; i++)
                     {
-                        dataToPrint += sep + floatArray[i];
+                        dataToPrint += sep + floatArray[i].ToString(CultureInfo.InvariantCulture);
                     }
                     break;
                 case AnalyticsWrapper.DataType.intData:
@@ -50,9 +54,8 @@ namespace WELVIZO.Analytics.Internal
                     string[] strArray = AnalyticsUtils.ExtractStrings(value, isArray);
                     for (int i = 0; i < strArray.Length; i++)
                     {
-                        // Every string element must be non-null, because ToString is called on
-                        // each one.
-                        dataToPrint += sep + strArray[i].ToString();
+                        // A null element is written as an empty field.
+                        dataToPrint += sep + strArray[i];
                     }
                     break;
                 default:
@@ -69,10 +72,10 @@ namespace WELVIZO.Analytics.Internal
             // Seconds since startup are subtracted from now to get the application start time. For
             // example, 12:00:30 minus 30 s gives 12:00:00.
             float logStartTimestamp = Time.realtimeSinceStartup;
-            // The file name and the bracketed timestamp both use this start time. Lines from one
-            // session share one file, and each line carries the session start rather than the
-            // event time.
-            DateTime logTime = DateTime.Now.AddSeconds(-logStartTimestamp);
+            // The file name and the bracketed timestamp both use this start time. It is kept from
+            // the first line, so lines from one session share one file, and each line carries the
+            // session start rather than the event time.
+            DateTime logTime = logStartTime ??= DateTime.Now.AddSeconds(-logStartTimestamp);
             //Create new log name 
             string logName = Application.productName + "_" + Application.companyName + "__" + logTime.Day + "-" + logTime.Month + "-" + logTime.Year + "__" + logTime.Hour + "-" + logTime.Minute + "-" + logTime.Second + ".log";
             // Fields are not zero-padded, so 9:05:07.042 is written as "9.5.7:42".
