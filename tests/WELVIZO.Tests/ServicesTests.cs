@@ -33,7 +33,7 @@ public class DemoTarget : MonoBehaviour
 
 public class CoroutineHost : MonoBehaviour { }
 
-public class ServicesJobsTests : EngineTest
+public class ServicesTests : EngineTest
 {
     const float F = 1f / 60f;
 

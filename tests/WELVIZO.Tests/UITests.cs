@@ -13,11 +13,11 @@ using Xunit;
 
 namespace WELVIZO.Tests
 {
-    /// <summary>The toolkit's UI jobs: popups, sliding numbers, bars, input modules, canvas scaling.</summary>
-    public class UIJobsTests : EngineTest
+    /// <summary>The toolkit's UI: popups, sliding numbers, bars, input modules, canvas scaling.</summary>
+    public class UITests : EngineTest
     {
         // Numbers print in the current culture; read them in the invariant one.
-        public UIJobsTests() => CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        public UITests() => CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 
         static GameObject Ui(string name, Transform parent, bool active = true)
         {

@@ -24,7 +24,7 @@ namespace WELVIZO.Tests
         }
     }
 
-    public class PhysicsJobsTests : EngineTest
+    public class PhysicsTests : EngineTest
     {
         /// <summary>An object with a component whose serialized fields are set, as a scene file has it.</summary>
         static T Make<T>(string name, Vector3 at, Transform parent = null, params (string, object)[] fields) where T : Component

@@ -10,7 +10,7 @@ using Xunit;
 namespace WELVIZO.Tests
 {
     /// <summary>The game as the example host plays it: its scenes, its states and its typed commands.</summary>
-    public class GameJobsTests : EngineTest
+    public class GameTests : EngineTest
     {
         static string Scene => SceneManager.GetActiveScene().name;
         static void Do(string command) => Program.Command(command.Split(' '));
