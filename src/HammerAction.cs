@@ -84,9 +84,9 @@ public class HammerAction : BaseAction
     private void PlayThudAudio()
     {
         // Play noise thud after hitting
-        if (WELVIZO.Singleton<WELVIZO.WELVIZOAudioManager>.Exist)
+        if (WELVIZO.WELVIZOAudioManager.Exist)
         {
-            WELVIZO.Singleton<WELVIZO.WELVIZOAudioManager>.instance.PlaySFX(hammerHit);
+            WELVIZO.WELVIZOAudioManager.instance.PlaySFX(hammerHit);
         }
     }
 

@@ -48,13 +48,13 @@ namespace WELVIZO.Ads
         /// </summary>
         public static bool ShowAds(AdType type, UnityAction<AdResult> AdFinished = null)
         {
-            if (Singleton<WELVIZOAdsWrapper>.Exist == false)
-                Singleton<WELVIZOAdsWrapper>.Create(false);
+            if (Exist == false)
+                Create(false);
             // A wrapper created here has not run Start, so the settings may not be loaded yet.
             Initilize();
 
             // A freshly created instance still holds -1 here, because its Start has not run yet.
-            if(Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)
+            if(instance.nextAdCanBePlayedAt > Time.time)
             {
                 return false;
             }
@@ -62,16 +62,16 @@ namespace WELVIZO.Ads
             switch (type)
             {
                 case AdType.Video:
-                    Singleton<WELVIZOAdsWrapper>.instance.ShowAd(AdFinished);
+                    instance.ShowAd(AdFinished);
                     break;
                 case AdType.RewardVideo:
-                    Singleton<WELVIZOAdsWrapper>.instance.ShowRewardAd(AdFinished);
+                    instance.ShowRewardAd(AdFinished);
                     break;
                 case AdType.Banner:
-                    Singleton<WELVIZOAdsWrapper>.instance.ShowBannerAd(AdFinished);
+                    instance.ShowBannerAd(AdFinished);
                     break;
                 case AdType.Personalized:
-                    Singleton<WELVIZOAdsWrapper>.instance.ShowPersonalizedAd(AdFinished);
+                    instance.ShowPersonalizedAd(AdFinished);
                     break;
             }
             // The Show* call above already set this. Setting it again gives the same value, since
@@ -86,7 +86,7 @@ namespace WELVIZO.Ads
         /// </summary>
         static void WorkOutNextAdShowTime()
         {
-            Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt = Time.time + settings.minimumTimeBetweenAds;
+            instance.nextAdCanBePlayedAt = Time.time + settings.minimumTimeBetweenAds;
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace WELVIZO.Ads
         [EditorButton()]
         public bool ShowAd(UnityAction<AdResult> adResult = null)
         {
-            if (Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)
+            if (instance.nextAdCanBePlayedAt > Time.time)
             {
                 return false;
             }
@@ -117,7 +117,7 @@ namespace WELVIZO.Ads
         [EditorButton()]
         public bool ShowRewardAd(UnityAction<AdResult> adResult = null)
         {
-            if (Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)
+            if (instance.nextAdCanBePlayedAt > Time.time)
             {
                 return false;
             }
@@ -133,7 +133,7 @@ namespace WELVIZO.Ads
         [EditorButton()]
         public bool ShowBannerAd(UnityAction<AdResult> adResult = null)
         {
-            if (Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)
+            if (instance.nextAdCanBePlayedAt > Time.time)
             {
                 return false;
             }
@@ -144,7 +144,7 @@ namespace WELVIZO.Ads
         [EditorButton()]
         public bool ShowPersonalizedAd(UnityAction<AdResult> adResult = null)
         {
-            if (Singleton<WELVIZOAdsWrapper>.instance.nextAdCanBePlayedAt > Time.time)
+            if (instance.nextAdCanBePlayedAt > Time.time)
             {
                 return false;
             }

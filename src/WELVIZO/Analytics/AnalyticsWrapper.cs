@@ -53,7 +53,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1 }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1 }, "Progression");
             }
             return false;
         }
@@ -69,7 +69,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, score.ToString() }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, score.ToString() }, "Progression");
             }
             return false;
         }
@@ -82,7 +82,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2 }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2 }, "Progression");
             }
             return false;
         }
@@ -95,7 +95,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, score.ToString() }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, score.ToString() }, "Progression");
             }
             return false;
         }
@@ -108,7 +108,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, progressionLevel3 }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, progressionLevel3 }, "Progression");
             }
             return false;
         }
@@ -121,7 +121,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, AnalyticsWrapper.DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, progressionLevel3, score.ToString() }, "Progression");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.progression, DataType.stringData, true, new string[] { progressionType.ToString(), progressionLevel1, progressionLevel2, progressionLevel3, score.ToString() }, "Progression");
             }
             return false;
         }
@@ -140,7 +140,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.resource, AnalyticsWrapper.DataType.stringData, true, new string[] { inGameCurrencyType, changeAmount.ToString(CultureInfo.InvariantCulture), itemType, itemId }, "ResourceUpdate");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.resource, DataType.stringData, true, new string[] { inGameCurrencyType, changeAmount.ToString(CultureInfo.InvariantCulture), itemType, itemId }, "ResourceUpdate");
             }
             return false;
         }
@@ -179,7 +179,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, AnalyticsWrapper.DataType.stringData, true, new string[] { currency, cost.ToString(), itemType, itemId, locationOfPurchase, receipt, signature }, "IAP");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.IAP, DataType.stringData, true, new string[] { currency, cost.ToString(), itemType, itemId, locationOfPurchase, receipt, signature }, "IAP");
             }
             return false;
         }
@@ -212,7 +212,7 @@ namespace WELVIZO.Analytics
                 case OutputType.text:
                     // The title is empty, so the line is just "<type>, <message>", for example
                     // "error, Save failed".
-                    return AnalyticsTextOutput.AddToTextLog((AnalysisType)type, AnalyticsWrapper.DataType.stringData, false, messsage, "");
+                    return AnalyticsTextOutput.AddToTextLog((AnalysisType)type, DataType.stringData, false, messsage, "");
             }
             return false;
         }
@@ -226,19 +226,19 @@ namespace WELVIZO.Analytics
         /// </summary>
         public static bool SendUpdate(AnalysisType eventType, float value = 0, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.floatData, false, value, title);
+            return Update(eventType, DataType.floatData, false, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, int value = 0, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.intData, false, value, title);
+            return Update(eventType, DataType.intData, false, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, bool value = true, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.boolData, false, value, title);
+            return Update(eventType, DataType.boolData, false, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, string value = "", string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.stringData, false, value, title);
+            return Update(eventType, DataType.stringData, false, value, title);
         }
         /// <summary>
         /// A null array cannot be written, because AddToTextLog reads its Length. Callers must pass
@@ -246,19 +246,19 @@ namespace WELVIZO.Analytics
         /// </summary>
         public static bool SendUpdate(AnalysisType eventType, float[] value = null, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.floatData, true, value, title);
+            return Update(eventType, DataType.floatData, true, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, int[] value = null, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.intData, true, value, title);
+            return Update(eventType, DataType.intData, true, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, bool[] value = null, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.boolData, true, value, title);
+            return Update(eventType, DataType.boolData, true, value, title);
         }
         public static bool SendUpdate(AnalysisType eventType, string[] value = null, string title = "untitled_event")
         {
-            return Update(eventType, AnalyticsWrapper.DataType.stringData, true, value, title);
+            return Update(eventType, DataType.stringData, true, value, title);
         }
         /// <summary>
         /// Title-only event. DataType.title falls to the default branch and is written as
@@ -266,7 +266,7 @@ namespace WELVIZO.Analytics
         /// </summary>
         public static bool SendUpdate(AnalysisType eventType, string title)
         {
-            return Update(eventType, AnalyticsWrapper.DataType.title, false, null, title);
+            return Update(eventType, DataType.title, false, null, title);
         }
         /// <summary>
         /// value is boxed as object. It must be exactly the type named by dataType and isArray, for
@@ -299,7 +299,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2 }, "Design Update");
             }
             return false;
         }
@@ -314,7 +314,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -327,7 +327,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3 }, "Design Update");
             }
             return false;
         }
@@ -340,7 +340,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -353,7 +353,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4 }, "Design Update");
             }
             return false;
         }
@@ -366,7 +366,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -379,7 +379,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5 }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5 }, "Design Update");
             }
             return false;
         }
@@ -392,7 +392,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventLevel1, eventLevel2, eventLevel3, eventLevel4, eventLevel5, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }
@@ -405,7 +405,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventName }, "Design Update");
             }
             return false;
         }
@@ -418,7 +418,7 @@ namespace WELVIZO.Analytics
             switch (settings.Output)
             {
                 case OutputType.text:
-                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, AnalyticsWrapper.DataType.stringData, true, new string[] { eventName, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
+                    return AnalyticsTextOutput.AddToTextLog(AnalysisType.custom, DataType.stringData, true, new string[] { eventName, eventValue.ToString(CultureInfo.InvariantCulture) }, "Design Update");
             }
             return false;
         }

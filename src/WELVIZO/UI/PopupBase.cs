@@ -32,8 +32,8 @@ namespace WELVIZO.UI
 				gameObject.SetActive( enabled );
 
 			// Only closing notifies the manager; opening does not.
-			if( !enabled && Singleton<PopupManager>.Exist )
-				Singleton<PopupManager>.instance.SetDeactive( this );
+			if( !enabled && PopupManager.Exist )
+				PopupManager.instance.SetDeactive( this );
 		}
 
 		public virtual void ClosePopup()
