@@ -19,11 +19,11 @@ public class BitSpawner : MonoBehaviour
         {
            // Each collected name is loaded as a prefab from a "Ramen" resources folder; names with
            // no matching prefab are skipped.
-           RamenBit r = Resources.Load<RamenBit>(WELVIZO.Extensions.PathExtension.Combine("Ramen", bit));
+           RamenBit bitPrefab = Resources.Load<RamenBit>(WELVIZO.Extensions.PathExtension.Combine("Ramen", bit));
 
-            if (r)
+            if (bitPrefab)
             {
-                bits.Add(r);
+                bits.Add(bitPrefab);
             }
         }
     }

@@ -68,7 +68,7 @@ public class HammerAction : BaseAction
             return;
         }
 
-        float rayCastDistane = 10f;
+        float rayCastDistance = 10f;
         // The cast runs from the hit point away from the camera, so it goes into the scene along
         // the view line.
         Vector3 hitDir = (hitPosition.position - Camera.main.transform.position);
@@ -76,7 +76,7 @@ public class HammerAction : BaseAction
 
         // break points in X, where X = power * charge intervals
         float breakPointForce = Mathf.Lerp(0, maxForce, power);
-        StartCoroutine(BreakRamenBits(power, hammerRay, rayCastDistane, breakPointForce));
+        StartCoroutine(BreakRamenBits(power, hammerRay, rayCastDistance, breakPointForce));
 
         PlayThudAudio();
     }

@@ -13,8 +13,8 @@ public class HammerMiniGameState : MiniGameManagerBase
     {
         base.Start();
 
-        var r = Resources.Load<RamenBit>(PathExtension.Combine("Ramen", "Ramen"));
-        Instantiate(r, ramenSpawnPoint.position, ramenSpawnPoint.rotation);
+        var ramenPrefab = Resources.Load<RamenBit>(PathExtension.Combine("Ramen", "Ramen"));
+        Instantiate(ramenPrefab, ramenSpawnPoint.position, ramenSpawnPoint.rotation);
     }
 
     public override void EndMiniGame()

@@ -71,12 +71,12 @@ public class PaintAction : BaseAction
         paintingSource.volume = Mathf.Clamp01((power / 5) * 0.5f);
         paintingSource.pitch = Mathf.Clamp((power / 5) + 0.8f, 0.8f, 1.2f);
 
-        float rayCastDistane = float.MaxValue;
+        float rayCastDistance = float.MaxValue;
 
         // Unlike sanding, this casts along the nozzle's forward direction, with unlimited
         // distance, filtered by the layer mask.
         Ray ray = new Ray(hitPosition.position, hitPosition.forward);
-        if (Physics.SphereCast(ray, radius, out RaycastHit hitInfo, rayCastDistane, layermask.value))
+        if (Physics.SphereCast(ray, radius, out RaycastHit hitInfo, rayCastDistance, layermask.value))
         {
             RamenFillingPaint ramenFilling = hitInfo.collider.GetComponent<RamenFillingPaint>();
             if(ramenFilling)

@@ -29,10 +29,10 @@ namespace WELVIZO.Customization
         {
             // Looked up by tag once. If none is found, the serialized reference is kept, and add
             // and remove need it to be assigned.
-            var customizationManagerr = GameObject.FindGameObjectWithTag("CustomizationManager");
-            if(customizationManagerr != null)
+            var customizationManagerObject = GameObject.FindGameObjectWithTag("CustomizationManager");
+            if(customizationManagerObject != null)
             {
-                customizationManager = customizationManagerr.GetComponent<DropInPlaceCustomizationManager>();
+                customizationManager = customizationManagerObject.GetComponent<DropInPlaceCustomizationManager>();
             }
             else
             {

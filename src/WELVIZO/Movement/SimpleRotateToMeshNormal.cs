@@ -26,20 +26,19 @@ namespace WELVIZO.Movement
             // Cleared first so the flags only describe the current step's overlap.
             hittingSuitableObject = false;
             collidingObject = null;
-            var hitColliders = Physics.OverlapSphere(gameObject.transform.position, hitRadius);
+            var hitColliders = Physics.OverlapSphere(transform.position, hitRadius);
             foreach (var hitCollider in hitColliders)
             {
                 if(hitCollider.gameObject.tag == gameObjectToCollideWithTag)
                 {
-                    Vector3 closestPoint = hitCollider.ClosestPoint(base.gameObject.transform.position);
+                    Vector3 closestPoint = hitCollider.ClosestPoint(transform.position);
                     // The vector from the nearest surface point to the object points away from the
                     // surface. If the position lies inside the collider, ClosestPoint returns the
                     // position itself and this is zero.
                     Vector3 meshNormal = (transform.position - closestPoint);
                     meshNormal.Normalize();
                     // Forward is turned to face away from the surface.
-                    Quaternion rot = Quaternion.FromToRotation(Vector3.forward,  meshNormal);
-                    transform.rotation = rot;
+                    transform.rotation = Quaternion.FromToRotation(Vector3.forward, meshNormal);
 
                     /// Surface is the opposite direction of normal
                     /// cross vector is the correct axis for correct rotation angle
@@ -47,8 +46,8 @@ namespace WELVIZO.Movement
                     // Rolls around forward until right lies along up × forward, which is
                     // horizontal. This keeps the object's up as close to world up as the surface
                     // allows.
-                    float bla = Vector3.SignedAngle(transform.right, crossVector, transform.forward);
-                    transform.Rotate(transform.forward, bla, Space.World);
+                    float rollAngle = Vector3.SignedAngle(transform.right, crossVector, transform.forward);
+                    transform.Rotate(transform.forward, rollAngle, Space.World);
                     hittingSuitableObject = true;
                     collidingObject = hitCollider.gameObject;
                 }
