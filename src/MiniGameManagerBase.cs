@@ -72,7 +72,7 @@ public class MiniGameManagerBase : MonoBehaviour
 
     private void MiniGameFinished()
     {
-        ConsoleLog.Print($"Moving to next state");
+        ConsoleLog.Print("Moving to next state");
 
         // Removed before transitioning so a second click cannot advance twice.
         startButton.onClick.RemoveListener(MiniGameFinished);
@@ -95,7 +95,7 @@ public class MiniGameManagerBase : MonoBehaviour
                 UpdatePostGame();
                 break;
             default:
-                ConsoleLog.Print($"unknown state");
+                ConsoleLog.Print("unknown state");
                 break;
         }
     }

@@ -102,13 +102,13 @@ namespace WELVIZO
                         if(Input.GetKeyDown(overriders[i].action.firstKey))
                         {
                             overriders[i].method.Invoke(overriders[i].monoBehaviour, overriders[i].action.variables);
-                            ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name.ToString() +" on object "+ overriders[i].monoBehaviour.gameObject.name);
+                            ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name +" on object "+ overriders[i].monoBehaviour.gameObject.name);
                         }
                     }
                     else if((Input.GetKeyDown(overriders[i].action.firstKey) && Input.GetKey(overriders[i].action.secondKey)) || (Input.GetKey(overriders[i].action.firstKey) && Input.GetKeyDown(overriders[i].action.secondKey)))
                     {
                         overriders[i].method.Invoke(overriders[i].monoBehaviour, overriders[i].action.variables);
-                        ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name.ToString() + " on object " + overriders[i].monoBehaviour.gameObject.name);
+                        ConsoleLog.Print("Calling Play Test Function for " + overriders[i].method.Name + " on object " + overriders[i].monoBehaviour.gameObject.name);
                     }
                 }
             }

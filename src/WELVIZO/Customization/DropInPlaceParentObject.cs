@@ -54,7 +54,7 @@ namespace WELVIZO.Customization
         {
             foreach (GameObject generatedGameObject in generatedObjects)
             {
-                Destroy(generatedGameObject.gameObject);
+                Destroy(generatedGameObject);
             }
 
             generatedObjects.Clear();

@@ -299,7 +299,7 @@ namespace WELVIZO.UI
 			public GameObject currentPressed;
 			public GameObject currentDrag;
 
-			public PointerData() : base()
+			public PointerData()
 			{
 			}
 		}
