@@ -73,8 +73,7 @@ public class ChargePower : MonoBehaviour
     {
         // Power is charge time over max time; with 2.5 seconds max, holding 1.25 seconds gives
         // 0.5.
-        float power = InterpolationHelpers.Linear(currentChargeTime / maxChargeTime);
-        return power;
+        return InterpolationHelpers.Linear(currentChargeTime / maxChargeTime);
     }
 
     private void ReleaseCharge()

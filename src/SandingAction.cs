@@ -63,13 +63,11 @@ public class SandingAction : BaseAction
         sandingSource.volume = Mathf.Clamp01((power / 5) * 0.5f);
         sandingSource.pitch = Mathf.Clamp((power / 5) + 0.8f, 0.8f, 1.2f);
 
-        RaycastHit[] hits;
-
         float raycastDistance = 10.0f;
         Vector3 hitDir = (hitPosition.position - Camera.main.transform.position);
         // Cast direction follows the camera-to-hit-point line, up to 10 units.
         Ray ray = new Ray(hitPosition.position, hitDir);
-        hits = Physics.SphereCastAll(ray, radius, raycastDistance);
+        RaycastHit[] hits = Physics.SphereCastAll(ray, radius, raycastDistance);
 
         // Every filling along the cast is sanded, not just the nearest.
         foreach (RaycastHit hit in hits)

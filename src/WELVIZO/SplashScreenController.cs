@@ -49,7 +49,7 @@ namespace WELVIZO
         /// <summary>
         /// Scene time to move onto
         /// </summary>
-        private Scene nextSceen;
+        private Scene nextScene;
 
         /// <summary>
         /// When we started our spash screen, very handy to see how 
@@ -119,7 +119,7 @@ namespace WELVIZO
                 yield return new WaitForSeconds(outro.length);
             }            
 
-            this.nextSceen = SceneManager.GetSceneAt(1);
+            this.nextScene = SceneManager.GetSceneAt(1);
 
             // Allow scene activation, no more waiting around.
             loadingScene.allowSceneActivation = true;

@@ -50,8 +50,7 @@ namespace WELVIZO.Customization
             var returnList = new List<GameObject>();
             foreach (DropInPlaceStruct dis in ObjectDatabase)
             {
-                var product = SpawnFromDropInPlaceStruct( parent, dis , isCustomizable);
-                returnList.Add(product);
+                returnList.Add(SpawnFromDropInPlaceStruct( parent, dis , isCustomizable));
             }
             return returnList;
         }
@@ -66,8 +65,7 @@ namespace WELVIZO.Customization
             {
                 foreach (DropInPlaceStruct dis in objDatabase)
                 {
-                    var product = SpawnFromDropInPlaceStruct(parent, dis , false);
-                    returnList.Add(product);
+                    returnList.Add(SpawnFromDropInPlaceStruct(parent, dis , false));
                 }
             }
             return returnList;

@@ -28,7 +28,7 @@ namespace WELVIZO.Analytics.Internal
         /// </summary>
         public static float ExtractFloats(object value)
         {
-            return new float[] { (float)value }[0];
+            return (float)value;
         }
         
         public static int[] ExtractInts(object value, bool isArray = false)
@@ -47,7 +47,7 @@ namespace WELVIZO.Analytics.Internal
         }
         public static int ExtractInts(object value)
         {
-            return new int[] { (int)value }[0];
+            return (int)value;
         }
 
         public static bool[] ExtractBools(object value, bool isArray)
@@ -66,7 +66,7 @@ namespace WELVIZO.Analytics.Internal
         }
         public static bool ExtractBools(object value)
         {
-            return new bool[] { (bool)value }[0];
+            return (bool)value;
         }
 
         public static string[] ExtractStrings(object value, bool isArray, int index = 0)
@@ -87,7 +87,7 @@ namespace WELVIZO.Analytics.Internal
         }
         public static string ExtractStrings(object value)
         {
-           return new string[] { (string)value }[0]; 
+           return (string)value; 
         }
     }
 }
