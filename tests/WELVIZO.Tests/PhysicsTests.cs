@@ -151,10 +151,10 @@ namespace WELVIZO.Tests
                 trigger.isTrigger = true;
                 trigger.radius = 0.2f;
             });
-            EngineHost.Step(0.02f);
+            EngineHost.Step(EngineHost.FixedStep);
 
             Assert.True(part.AddObjectToDatabase());
-            EngineHost.Step(0.02f);
+            EngineHost.Step(EngineHost.FixedStep);
 
             Assert.Same(car, part.transform.parent);
             Assert.Single(manager.GetObjectDatabase());
@@ -165,7 +165,7 @@ namespace WELVIZO.Tests
 
             Assert.True(part.RemoveObjectFromDatabase());
             part.transform.position = new Vector3(-20, 0, 0);
-            EngineHost.Step(0.02f);
+            EngineHost.Step(EngineHost.FixedStep);
             Assert.Empty(manager.GetObjectDatabase());
             Assert.Equal(0, display.transform.childCount);
             Assert.False(part.AddObjectToDatabase());
@@ -184,7 +184,7 @@ namespace WELVIZO.Tests
                 far = Make<SimpleRotateToMeshNormal>("far", new Vector3(-3, 0, 0)).transform;
             });
 
-            EngineHost.Step(0.02f);
+            EngineHost.Step(EngineHost.FixedStep);
 
             Assert.True(Vector3.Distance(new Vector3(1, 0.5f, 0).normalized, near.forward) < 1e-4f, $"{near.forward}");
             Assert.True(Mathf.Abs(near.right.y) < 1e-4f && near.up.y > 0, $"{near.right} {near.up}");
